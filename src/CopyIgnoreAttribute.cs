@@ -1,0 +1,9 @@
+using System;
+
+namespace Misc
+{
+    public class CopyIgnoreAttribute:Attribute
+    {
+
+    }
+}

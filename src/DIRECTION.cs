@@ -1,0 +1,9 @@
+namespace Misc
+{
+    public enum DIRECTION
+    {
+        BACKWARD = 0,
+        FORWARD = 1,
+        FIX = 2
+    }
+}

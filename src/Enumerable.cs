@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Misc
+{
+    public static class Enumerable
+    {
+        public static double Sigma<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector)
+        {
+            if (source.Count() < 2)
+                return Double.NaN;
+
+            double avg = source.Average(selector);
+            double sum = source.Sum(s => Math.Pow(selector(s) - avg, 2));
+            return Math.Sqrt(sum / (source.Count() - 1));
+        }
+
+        public static double Sigma(this IEnumerable<int> source)
+        {
+            return Sigma<int>(source, d => d);
+        }
+
+        public static double Sigma(this IEnumerable<double> source)
+        {
+            IEnumerable<double> d1 = source.Where(d =>
+            {
+                if (double.IsNaN(d))
+                    return false;
+                return true;
+            });
+
+            return Sigma<double>(d1, d => d);
+        }
+
+        /// <summary>
+        /// 过程过程指数
+        /// </summary>
+        public static double CPK<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector,double usl, double lsl)
+        {
+            if (source.Count() < 2)
+                return -1;
+
+            double avg = source.Average(selector);
+            double sigma = source.Sigma(selector) * 3;
+            double USL = Math.Abs(usl - avg) / sigma;
+            double LSL = Math.Abs(lsl - avg) / sigma;
+            double Cpk = Math.Min(USL,LSL);
+            return Cpk;
+        }
+        public static double CPK(this IEnumerable<double> source, double usl, double lsl)
+        {
+            IEnumerable<double> d1 = source.Where(d =>
+            {
+                if (double.IsNaN(d))
+                    return false;
+                return true;
+            });
+
+            return CPK<double>(d1, d => d, usl, lsl);
+        }
+
+        public static List<XY> GetHistogram<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector, double step)
+        {
+            List<XY> xylist = new List<XY>();
+            foreach (var s in source)
+            {
+                double x = (int)(selector(s) / step) * step;
+                var xy = xylist.Find(o => o.X == x);
+                if (xy != null) xy.Y++;
+                else
+                {
+                    xy = new XY(x, 1);
+                    xylist.Add(xy);
+                }
+            }
+            xylist.Sort();
+            return xylist;
+        }
+
+        public static List<XY> GetHistogram(this IEnumerable<double> source, double step)
+        {
+            IEnumerable<double> d1 = source.Where(d =>
+            {
+                if (double.IsNaN(d))
+                    return false;
+                return true;
+            });
+            return GetHistogram<double>(d1, d => d, step);
+        }
+
+        public static double AverageNoNull(this IEnumerable<double> source)
+        {
+            return AverageNoNull<double>(source, d => d);
+        }
+        public static double AverageNoNull<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector)
+        {
+            if (source.Count() == 0)
+                return double.NaN;
+
+            var ret = source.Select(selector);
+            var ret1 = ret.Where(d => 
+            {
+                if (double.IsNaN(d))
+                    return false;
+                return true;
+            });
+
+            if (ret1.Count() == 0)
+                return double.NaN;
+
+            return ret1.Average();
+        }
+
+        public static bool SequenceEqual<TSource>(IEnumerable<TSource> first, IEnumerable<TSource> second, IEqualityComparer<TSource> comparer)
+        {
+            if (object.ReferenceEquals(first, second))
+            {
+                return true;
+            }
+            else if (first == null || second == null)
+            {
+                return false;
+            }
+            else return first.SequenceEqual(second,comparer);
+        }
+
+        public static double[] Smooth(this IEnumerable<double> frame,int radius)
+        {
+            if(radius > 0)
+            {
+                double[] pps = new double[frame.Count()];
+                for (int i = 0; i < frame.Count(); i++)
+                {
+                    double sum = 0;
+                    int c = 0;
+                    for (int j = i - radius; j <= i + radius; j++)
+                    {
+                        if (j >= 0 && j < frame.Count())
+                        {
+                            var v = frame.ElementAt(j);
+                            if (!double.IsNaN(v))
+                            {
+                                sum += frame.ElementAt(j);
+                                c++;
+                            }
+                        }
+                    }
+                    if (c > 0) pps[i] = sum / c;
+                    else pps[i] = double.NaN;
+                }
+                return pps;
+            }
+            else
+            {
+                return frame.ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Misc
+{
+    public interface ICopiable
+    {
+        void Copy(object src);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Runtime;
+
+
+namespace Misc
+{
+    public enum Sex
+    {
+        Male,
+        FeMale
+    }
+}

@@ -1,0 +1,10 @@
+namespace Misc
+{
+    public enum Sex
+    {
+        Man,
+        FeMale,
+        Other
+
+    }
+}

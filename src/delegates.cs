@@ -1,0 +1,4 @@
+namespace Misc
+{
+    public delegate void UiParamDictionaryValueChangedHandler(object sender, ParamDictionaryValueChangedEventArgs e);
+}
