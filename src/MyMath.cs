@@ -41,6 +41,22 @@ namespace Misc
             return ret;
         }
 
+        public static double Max(IEnumerable<double> buf, int first, int last)
+        {
+            double ret = double.NaN;
+            for (int i = first; i <= last; i++)
+            {
+                if (!double.IsNaN(buf.ElementAt(i)))
+                {
+                    if (double.IsNaN(ret))
+                        ret = buf.ElementAt(i);
+                    else if (ret < buf.ElementAt(i))
+                        ret = buf.ElementAt(i);
+                }
+            }
+            return ret;
+        }
+
         public static int Min(IEnumerable<int> buf)
         {
             return Min(buf, 0, buf.Count() - 1);
@@ -59,6 +75,21 @@ namespace Misc
                 if (MyBase.ISVALIDATA(buf.ElementAt(i)))
                 {
                     if (ret == MyBase.NULL_VALUE)
+                        ret = buf.ElementAt(i);
+                    else if (ret > buf.ElementAt(i))
+                        ret = buf.ElementAt(i);
+                }
+            }
+            return ret;
+        }
+        public static double Min(IEnumerable<double> buf, int first, int last)
+        {
+            double ret = double.NaN;
+            for (int i = first; i <= last; i++)
+            {
+                if (!double.IsNaN(buf.ElementAt(i)))
+                {
+                    if (double.IsNaN(ret))
                         ret = buf.ElementAt(i);
                     else if (ret > buf.ElementAt(i))
                         ret = buf.ElementAt(i);

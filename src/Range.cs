@@ -112,6 +112,17 @@ namespace Misc
 
     public partial class RangeFEqualityComparer : IEqualityComparer<RangeF>
     {
+        public bool Equals(RangeF x, RangeF y)
+        {
+            if ((object)x == (object)y) return true;
+            if (x == null || y == null) return false;
+            if (x.Begin == y.Begin && x.End == y.End)
+            {
+                return true;
+            }
+            return false;
+        }
+
         public int GetHashCode(RangeF obj)
         {
             var result = obj.Begin.GetHashCode();

@@ -246,6 +246,11 @@ namespace Misc
                 return false;
             }
         }
+        public bool CanUnion(RangeF r)
+        {
+            // Continuous bounds have no one-step neighbour, and touching ranges already intersect.
+            return HasIntersection(r);
+        }
         public void Copy(RangeF r)
         {
             // The setters raise this range's events. NaN bounds are copied across and, because NaN
