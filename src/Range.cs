@@ -32,16 +32,16 @@ namespace Misc
             for (int i = 0; i < rlist.Count(); i++)
             {
                 RangeStruct ee = rlist[i];
-                if (r < ee)
-                {
-                    rlist.Insert(i, r);
-                    return;
-                }
                 if (r.CanUnion(ee))
                 {
                     r |= ee;
                     rlist.RemoveAt(i);
                     i--;
+                }
+                if (r < ee)
+                {
+                    rlist.Insert(i, r);
+                    return;
                 }
             }
             rlist.Add(r);
@@ -87,16 +87,16 @@ namespace Misc
             for (int i = 0; i < rlist.Count(); i++)
             {
                 Range ee = rlist[i];
-                if (r < ee)
-                {
-                    rlist.Insert(i, r);
-                    return;
-                }
                 if (r.CanUnion(ee))
                 {
                     r |= ee;
                     rlist.RemoveAt(i);
                     i--;
+                }
+                if (r < ee)
+                {
+                    rlist.Insert(i, r);
+                    return;
                 }
             }
             rlist.Add(r);
