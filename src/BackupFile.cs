@@ -35,7 +35,7 @@ namespace Misc
                 {
                     //先判断时间
                     string o_fullpath = Path;
-                    string b_fullpath = "backup\\" + FileName;
+                    string b_fullpath = System.IO.Path.Combine("backup", FileName);
 
                     System.IO.FileInfo fi = new System.IO.FileInfo(o_fullpath);
                     System.IO.FileInfo fi_0 = new System.IO.FileInfo(b_fullpath);
@@ -61,7 +61,7 @@ namespace Misc
                 try
                 {
                     string r_fullpath = Path;
-                    string b_fullpath = "backup\\" + FileName;
+                    string b_fullpath = System.IO.Path.Combine("backup", FileName);
                     if (File.Exists(b_fullpath))
                     {
                         File.Copy(b_fullpath, r_fullpath, true);

@@ -5,7 +5,7 @@ namespace Misc
     {
         public System.Xml.Linq.XObject GetXObject(string name, object value)
         {
-            if (name.CompareTo(typeof(int).Name) == 0)
+            if (name.CompareTo(typeof(UInt16).Name) == 0)
             {
                 return new System.Xml.Linq.XElement(name, GetXObject("value", value));
 

@@ -27,7 +27,7 @@ namespace Misc
             else
             {
                 cell.IsConverted = true;
-                if (cell.Value != value)
+                if (!object.Equals(cell.Value, value))
                 {
                     cell.Value = value;
                     if (ValueChanged != null) ValueChanged(this, new ParamDictionaryValueChangedEventArgs() { Key = key, Value = value });
@@ -135,7 +135,7 @@ namespace Misc
         }
         public event UiParamDictionaryValueChangedHandler ValueChanged;
         private List<KeyValueCell> cells = new List<KeyValueCell>();
-        public ParamDictionary(string path = "layout\\paramDict.json")
+        public ParamDictionary(string path = "layout/paramDict.json")
         {
             this.path = path;
             this.Load();

@@ -6,7 +6,7 @@ namespace Misc
     {
         public XObject GetXObject(string name, object value)
         {
-            if (name.CompareTo(typeof(double).Name) == 0)
+            if (name.CompareTo(typeof(float).Name) == 0)
             {
                 return new XElement(name, GetXObject("value", value));
             }

@@ -21,6 +21,7 @@ namespace Misc
                 base_elements.Add(typeof(bool), new BaseSaveToXml_Bool());
                 base_elements.Add(typeof(int), new BaseSaveToXml_Int());
                 base_elements.Add(typeof(uint), new BaseSaveToXml_UInt32());
+                base_elements.Add(typeof(UInt16), new BaseSaveToXml_UInt16());
                 base_elements.Add(typeof(double), new BaseSaveToXml_Double());
                 base_elements.Add(typeof(float), new BaseSaveToXml_Float());
                 base_elements.Add(typeof(string), new BaseSaveToXml_String());

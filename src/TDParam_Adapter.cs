@@ -27,7 +27,7 @@ namespace Misc
                 if (string.IsNullOrEmpty(DirectoryName))
                     return FileName;
                 else
-                    return DirectoryName + "\\" + FileName;
+                    return System.IO.Path.Combine(DirectoryName, FileName);
             }
             set
             {
