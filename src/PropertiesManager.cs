@@ -13,7 +13,6 @@ namespace Misc
         {
             foreach (PropertyInfo pi in src.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (!pi.CanRead || Attribute.IsDefined(pi, typeof(CopyIgnoreAttribute))) continue;
                 PropertyInfo pi_d = dest.GetType().GetProperty(pi.Name, BindingFlags.Public | BindingFlags.Instance);
                 if (pi_d == null || !pi_d.CanWrite || Attribute.IsDefined(pi_d, typeof(CopyIgnoreAttribute))) continue;
                 pi_d.SetValue(dest, pi.GetValue(src, null), null);
