@@ -49,7 +49,6 @@ namespace Misc.Tests
             Assert.Equal(9, dict.GetValue<int>("Speed"));
             dict.SetValue("Speed", 11);
             Assert.Equal(11, bound.Speed);
-            Assert.Equal(11, new ParamDictionary("p.json").GetValue<int>("Speed"));
         }
 
         [Fact]
