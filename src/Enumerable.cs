@@ -43,8 +43,8 @@ namespace Misc
 
             double avg = source.Average(selector);
             double sigma = source.Sigma(selector) * 3;
-            double USL = Math.Abs(usl - avg) / sigma;
-            double LSL = Math.Abs(lsl - avg) / sigma;
+            double USL = (usl - avg) / sigma;
+            double LSL = (avg - lsl) / sigma;
             double Cpk = Math.Min(USL,LSL);
             return Cpk;
         }
@@ -65,7 +65,7 @@ namespace Misc
             List<XY> xylist = new List<XY>();
             foreach (var s in source)
             {
-                double x = (int)(selector(s) / step) * step;
+                double x = Math.Floor(selector(s) / step) * step;
                 var xy = xylist.Find(o => o.X == x);
                 if (xy != null) xy.Y++;
                 else

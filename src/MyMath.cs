@@ -13,7 +13,7 @@ namespace Misc
         public static int ROUNDUP2(int x, int interval)
         {
             int r = x % interval;
-            x += interval - r;
+            if (r != 0) x += interval - r;
             return x;
         }
         public static int Max(IEnumerable<int> buf)
@@ -176,7 +176,7 @@ namespace Misc
                 {
                     if (MyBase.ISVALIDATA(buf.ElementAt(i)))
                     {
-                        sum += (buf.ElementAt(i) - avg) * (buf.ElementAt(i) - avg);
+                        sum += (double)(buf.ElementAt(i) - avg) * (buf.ElementAt(i) - avg);
                         n++;
                     }
                 }
@@ -313,8 +313,8 @@ namespace Misc
             {
                 if (MyBase.ISVALIDATA(x.ElementAt(i)) && MyBase.ISVALIDATA(y.ElementAt(i)))
                 {
-                    sum_xy += y.ElementAt(i) * x.ElementAt(i);
-                    sum_x2 += x.ElementAt(i) * x.ElementAt(i);
+                    sum_xy += (double)y.ElementAt(i) * x.ElementAt(i);
+                    sum_x2 += (double)x.ElementAt(i) * x.ElementAt(i);
                     sum_x += x.ElementAt(i);
                     sum_y += y.ElementAt(i);
                     real_n++;

@@ -50,7 +50,7 @@ namespace Misc.Tests
         {
             int[] ints = { 3, NULL, 9, 1 };
             double[] doubles = { 3, NaN, 9, 1 };
-            Assert.Equal(12, MyMath.ROUNDUP2(10, 4));
+            Assert.Equal((12, 8), (MyMath.ROUNDUP2(10, 4), MyMath.ROUNDUP2(8, 4)));
             Assert.Equal((9, 1), (MyMath.Max(ints), MyMath.Min(ints)));
             Assert.Equal((9.0, 1.0), (MyMath.Max(doubles), MyMath.Min(doubles)));
             Assert.Equal((NULL, NULL), (MyMath.Max(new[] { NULL }), MyMath.Min(new[] { NULL })));
@@ -84,6 +84,8 @@ namespace Misc.Tests
             Assert.Equal((2.0, 1.0), (a, b));
             MyMath.Linest(new[] { 3.0 }, new[] { 1.0 }, out a, out b);
             Assert.Equal((1.0, 0.0), (a, b));
+            MyMath.Linest(new[] { 200000, 400000, 600000 }, new[] { 100000, 200000, 300000 }, out a, out b);
+            Assert.Equal((2.0, 0.0), (a, b));
             Assert.ThrowsAny<Exception>(() => MyMath.Linest(new[] { 1, 2 }, new[] { 1 }, out a, out b));
             Assert.ThrowsAny<Exception>(() => MyMath.Linest(new[] { 1.0, 2 }, new[] { 1.0 }, out a, out b));
         }
@@ -107,6 +109,7 @@ namespace Misc.Tests
             Assert.Equal(1, new[] { 1, NaN, 2, 3 }.Sigma());
             Assert.True(double.IsNaN(new[] { 1.0, NaN }.Sigma()));
             Assert.Equal(2 / 3.0, new[] { 1, NaN, 2, 3 }.CPK(5, 0), 9);
+            Assert.Equal(-2 / 3.0, new[] { 1, NaN, 2, 3 }.CPK(0, -5), 9);
             Assert.Equal(-1, new[] { 1.0 }.CPK(5, 0));
 
             var histogram = new[] { 3.1, 0.5, NaN, 1.2, 1.7 }.GetHistogram(1);
