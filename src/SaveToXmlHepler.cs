@@ -201,6 +201,7 @@ namespace Misc
                     return true;
                 }
 
+                if (value == null) value = Activator.CreateInstance(type);
                 var ea = xobj as XElement;
                 foreach (XAttribute xa in ea.Attributes())
                 {
@@ -241,9 +242,14 @@ namespace Misc
                         Type ptype = pi.PropertyType;
                         object p = pi.GetValue(value, null);
                         this.TryParse(ptype, xa, ref p);
-
-
-
+                        try
+                        {
+                            pi.SetValue(value, p, null);
+                        }
+                        catch
+                        {
+                        }
+                        continue;
                     }
                     FieldInfo fi = type.GetField(xa.Name.LocalName);
                     if (fi != null)

@@ -21,6 +21,8 @@ namespace Misc.Tests
         public DateTime Time { get; set; }
         public IPEndPoint EndPoint { get; set; }
         public Sex Sex;
+        public RangeStruct Bounds { get; set; }
+        public XY Point { get; set; }
         public List<float> Floats { get; } = new List<float>();
         public List<UInt16> Shorts { get; } = new List<UInt16>();
         public int[] Fixed = new int[2];
@@ -47,6 +49,7 @@ namespace Misc.Tests
                 Flag = true, Int = -3, UInt = 4000000000, Short = 65000, Ratio = 0.1, Float = 2.5f,
                 Text = "中文", Span = TimeSpan.FromMinutes(90), Time = new DateTime(2024, 5, 6, 7, 8, 9),
                 EndPoint = new IPEndPoint(IPAddress.Loopback, 5000), Sex = Sex.Other,
+                Bounds = new RangeStruct(1, 3), Point = new XY(1.5, 2),
             };
             saved.Floats.AddRange(new[] { 1.5f, -2f });
             saved.Shorts.AddRange(new UInt16[] { 1, 2 });
@@ -58,6 +61,7 @@ namespace Misc.Tests
             Assert.Equal((true, -3, 4000000000u, (UInt16)65000, 0.1, 2.5f, "中文"),
                 (loaded.Flag, loaded.Int, loaded.UInt, loaded.Short, loaded.Ratio, loaded.Float, loaded.Text));
             Assert.Equal((saved.Span, saved.Time, saved.EndPoint, Sex.Other), (loaded.Span, loaded.Time, loaded.EndPoint, loaded.Sex));
+            Assert.Equal((1, 3, 1.5, 2.0), (loaded.Bounds.Begin, loaded.Bounds.End, loaded.Point.X, loaded.Point.Y));
             Assert.Equal(saved.Floats, loaded.Floats);
             Assert.Equal(saved.Shorts, loaded.Shorts);
             Assert.Equal(new[] { 0, 7 }, loaded.Fixed);
