@@ -54,7 +54,9 @@ namespace Misc
 
     public void ToToken()
     {
-      Token = JToken.FromObject(Value);
+      // A cell that was never read keeps the token it was loaded with.
+      if (!IsConverted) return;
+      Token = Value is null ? JValue.CreateNull() : JToken.FromObject(Value);
     }
 
   }

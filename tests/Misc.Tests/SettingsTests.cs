@@ -28,13 +28,18 @@ namespace Misc.Tests
             dict.SetValue("count", 3);
             dict.SetValue("count", 3);
             Assert.Equal(2, changes);
+            dict.SetValue("gone", "x");
+            dict.SetValue("gone", null);
             Assert.Equal(7, dict.GetValue("missing", 7));
             Assert.True(File.Exists(Path.Combine("layout", "paramDict.json")));
 
             var again = new ParamDictionary();
+            again.SetValue("more", 1);
+            again = new ParamDictionary();
             Assert.Equal(3, again.GetValue<int>("count"));
             Assert.Equal("A", again.GetValue(typeof(string), "name"));
             Assert.Null(again.GetValue(typeof(string), "missing"));
+            Assert.Null(again.GetValue(typeof(string), "gone"));
         }
 
         [Fact]
