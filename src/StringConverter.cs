@@ -51,8 +51,8 @@ namespace Misc
         public static Rectangle ToRectangle(string s)
         {
             //{ X = 0, Y = 0, Width = 1137, Height = 620}
-            string p = @"\{" + blank + "X" + blank + "=" + blank + num + blank + "," +
-                blank + "Y" + blank + "=" + blank + num + blank + "," +
+            string p = @"\{" + blank + "X" + blank + "=" + blank + "-?" + num + blank + "," +
+                blank + "Y" + blank + "=" + blank + "-?" + num + blank + "," +
                 blank + "Width" + blank + "=" + blank + num + blank + "," +
                 blank + "Height" + blank + "=" + blank + num + blank + @"\}";
             Regex r = new Regex(p);
@@ -62,7 +62,7 @@ namespace Misc
             {
                 s = m.Value;
 
-                r = new Regex(num);
+                r = new Regex("-?" + num);
                 MatchCollection mc = r.Matches(s);
                 string[] sArray = new string[mc.Count];
                 for (int i = 0; i < sArray.Length; i++)
@@ -99,7 +99,7 @@ namespace Misc
                         if (ips.Length == 1)
                             ip = ips[0];
                         else
-                            ip = IPAddress.Parse("127.0.0.1");
+                            ip = Array.Find(ips, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? ips[0];
                     }
                     catch
                     {
@@ -133,7 +133,7 @@ namespace Misc
                         if (ips.Length == 1)
                             ip = ips[0];
                         else
-                            ip = IPAddress.Parse("127.0.0.1");
+                            ip = Array.Find(ips, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? ips[0];
                     }
                     catch
                     {

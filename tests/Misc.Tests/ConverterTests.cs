@@ -36,6 +36,7 @@ namespace Misc.Tests
         {
             Assert.Equal(new Size(853, 772), StringConverter.ToSize("{Width=853, Height=772}"));
             Assert.Equal(new Rectangle(1, 2, 1137, 620), StringConverter.ToRectangle("{ X = 1, Y = 2, Width = 1137, Height = 620 }"));
+            Assert.Equal(new Rectangle(-8, -8, 1936, 1056), StringConverter.ToRectangle("{X=-8,Y=-8,Width=1936,Height=1056}"));
             Assert.Equal(new IPEndPoint(IPAddress.Loopback, 20006), StringConverter.ToIPEndPoint("127.0.0.1"));
             var ep = StringConverter.ToIPEndPoint("127.0.0.1:80");
             Assert.Equal(new IPEndPoint(IPAddress.Loopback, 80), ep);
