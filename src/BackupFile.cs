@@ -41,7 +41,7 @@ namespace Misc
                     System.IO.FileInfo fi_0 = new System.IO.FileInfo(b_fullpath);
                     if(fi_0.Exists)
                     {
-                        if (fi_0.LastWriteTime == fi.LastWriteTime) return;
+                        if (fi_0.LastWriteTime == fi.LastWriteTime) { cr = CheckResult.OK; return; }
                     }
 
                     File.Copy(o_fullpath, b_fullpath, true);

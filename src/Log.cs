@@ -80,7 +80,7 @@ namespace Misc
             if (level > Level)
                 return;
 
-            StreamWriter sw = new StreamWriter("log.txt", true, System.Text.Encoding.GetEncoding("GB2312"));
+            using StreamWriter sw = new StreamWriter("log.txt", true, System.Text.Encoding.GetEncoding("GB2312"));
             String now = DateTime.Now.ToString();
             sw.Write(now + ",");
             sw.Write(level.ToString() + ",");

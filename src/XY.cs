@@ -36,7 +36,7 @@ namespace Misc
 
         public override string ToString()
         {
-            return string.Format("{0}.{1}",this.X,this.Y);
+            return string.Format("{0},{1}",this.X,this.Y);
         }
 
         public void Copy(object src)
