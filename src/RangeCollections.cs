@@ -110,7 +110,7 @@ namespace Misc
         }
     }
 
-    public partial class RangeFEqualityComparer : IEqualityComparer<RangeF>
+    public class RangeFEqualityComparer : IEqualityComparer<RangeF>
     {
         public bool Equals(RangeF x, RangeF y)
         {
