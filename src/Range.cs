@@ -6,7 +6,6 @@
  * eight-byte layout of Begin then End. The static constructor registers the type with
  * SaveToXmlHepler, and GetSavePropertyNames names the members that are saved.
  */
-using Misc;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
