@@ -20,8 +20,8 @@ namespace Misc
             string str = "";
             if (xobj is System.Xml.Linq.XElement)
             {
-                System.Xml.Linq.XAttribute Attribute = (xobj as System.Xml.Linq.XElement).Attribute("value");
-                if (Attribute != null) str = Attribute.Value;
+                System.Xml.Linq.XAttribute attribute = (xobj as System.Xml.Linq.XElement).Attribute("value");
+                if (attribute != null) str = attribute.Value;
             }
             else if (xobj is System.Xml.Linq.XAttribute)
             {

@@ -11,12 +11,12 @@ namespace Misc
 {
     public class SaveToXmlHepler
     {
-        private static BASE mBase = new BASE();
-        private class BASE
+        private static XmlConverter converter = new XmlConverter();
+        private class XmlConverter
         {
             public Dictionary<Type, IBaseSaveToXml> base_elements = new Dictionary<Type, IBaseSaveToXml>();
             public List<Type> elements = new List<Type>();
-            public BASE()
+            public XmlConverter()
             {
                 base_elements.Add(typeof(bool), new BaseSaveToXml_Bool());
                 base_elements.Add(typeof(int), new BaseSaveToXml_Int());
@@ -38,8 +38,8 @@ namespace Misc
             }
             public void Regist(Type type)
             {
-                var b = (from e in elements where e.Equals(type) select e).Count();
-                if (b == 0) elements.Add(type);
+                var count = (from e in elements where e.Equals(type) select e).Count();
+                if (count == 0) elements.Add(type);
             }
             public XObject GetXObject(string name, object value)
             {
@@ -123,18 +123,18 @@ namespace Misc
                     if (value == null) return false;
                     var list = (value as System.Collections.IList);
                     list.Clear();
-                    var e1 = xobj as XElement;
+                    var listElement = xobj as XElement;
                     int count = 0;
 
 
-                    foreach (var _e in e1.Elements())
+                    foreach (var item in listElement.Elements())
                     {
-                        var es = base_elements.Where((__e) => { var e = __e; return e.Key.Name.CompareTo(_e.Name.LocalName) == 0; });
-                        if (es.Count() > 0)
+                        var handlers = base_elements.Where(e => e.Key.Name.CompareTo(item.Name.LocalName) == 0);
+                        if (handlers.Count() > 0)
                         {
-                            var myp = es.First();
+                            var handler = handlers.First();
                             object val = null;
-                            myp.Value.TryParse(_e, ref val);
+                            handler.Value.TryParse(item, ref val);
                             if (list.IsFixedSize)
                             {
                                 if (count < list.Count)
@@ -151,13 +151,13 @@ namespace Misc
                         else
                         {
 
-                            var es2 = elements.Where((__e) => { return (__e.Name.CompareTo(_e.Name.LocalName)) == 0; });
-                            if (es2.Count() > 0)
+                            var types = elements.Where(e => e.Name.CompareTo(item.Name.LocalName) == 0);
+                            if (types.Count() > 0)
                             {
-                                var myp = es2.First();
-                                object val = Activator.CreateInstance(myp);
+                                var itemType = types.First();
+                                object val = Activator.CreateInstance(itemType);
 
-                                this.TryParse(myp, _e, ref val);
+                                this.TryParse(itemType, item, ref val);
                                 if (list.IsFixedSize)
                                 {
                                     if (count < list.Count)
@@ -271,16 +271,16 @@ namespace Misc
         }
         public static void Regist(Type type, IBaseSaveToXml ie)
         {
-            mBase.Regist(type, ie);
+            converter.Regist(type, ie);
         }
         public static void Regist(Type type)
         {
-            mBase.Regist(type);
+            converter.Regist(type);
         }
         public static bool Load(string path, object obj)
         {
             Type type = obj.GetType();
-            Regist(obj.GetType());
+            Regist(type);
             if (!File.Exists(path)) return Save(path, obj);
             XElement xobj = null;
             try
@@ -297,7 +297,7 @@ namespace Misc
             }
             else
             {
-                mBase.TryParse(type, xobj, ref obj);
+                converter.TryParse(type, xobj, ref obj);
                 return true;
             }
         }
@@ -306,7 +306,7 @@ namespace Misc
             if (obj == null) return false;
             Type type = obj.GetType();            
 
-            XObject xobj = mBase.GetXObject(obj.GetType().Name,obj);
+            XObject xobj = converter.GetXObject(type.Name,obj);
             string dirname = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dirname))
             {
