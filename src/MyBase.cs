@@ -20,37 +20,37 @@ namespace Misc
         /* MsgFlag标志位操作函数 */
         public static UInt32 BIT(int b)
         {
-            return (UInt32)(((UInt32)1) << b);
+            return 1u << b;
         }
         public static UInt32 BIT(UInt16 b)
         {
-            return (UInt32)(((UInt32)1) << b);
+            return 1u << b;
         }
 
         public static void SIGNBIT(ref UInt32 v, int b)
         {
-            v |= (UInt32)(((UInt32)1) << b);
+            v |= 1u << b;
         }
         public static void SIGNBIT(ref UInt16 v, int b)
         {
-            v |= (UInt16)(((UInt16)1) << b);
+            v |= (UInt16)(1 << b);
         }
         public static void SIGNBIT(ref byte v, int b)
         {
-            v |= (byte)(((UInt16)1) << b);
+            v |= (byte)(1 << b);
         }
 
         public static void CLEARBIT(ref UInt32 v, int b)
         {
-            v &= (UInt32)(~(((UInt32)1) << b));
+            v &= ~(1u << b);
         }
         public static void CLEARBIT(ref UInt16 v, int b)
         {
-            v &= (UInt16)(~(((UInt32)1) << b));
+            v &= (UInt16)~(1u << b);
         }
         public static void CLEARBIT(ref byte v, int b)
         {
-            v &= (byte)(~(((UInt32)1) << b));
+            v &= (byte)~(1u << b);
         }
 
         public static bool CHECKBIT(UInt32 temps, int b)
