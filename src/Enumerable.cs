@@ -23,14 +23,14 @@ namespace Misc
 
         public static double Sigma(this IEnumerable<double> source)
         {
-            IEnumerable<double> d1 = source.Where(d =>
+            IEnumerable<double> valid = source.Where(d =>
             {
                 if (double.IsNaN(d))
                     return false;
                 return true;
             });
 
-            return Sigma<double>(d1, d => d);
+            return Sigma<double>(valid, d => d);
         }
 
         /// <summary>
@@ -42,22 +42,22 @@ namespace Misc
                 return -1;
 
             double avg = source.Average(selector);
-            double sigma = source.Sigma(selector) * 3;
-            double USL = (usl - avg) / sigma;
-            double LSL = (avg - lsl) / sigma;
-            double Cpk = Math.Min(USL,LSL);
+            double threeSigma = source.Sigma(selector) * 3;
+            double cpu = (usl - avg) / threeSigma;
+            double cpl = (avg - lsl) / threeSigma;
+            double Cpk = Math.Min(cpu, cpl);
             return Cpk;
         }
         public static double CPK(this IEnumerable<double> source, double usl, double lsl)
         {
-            IEnumerable<double> d1 = source.Where(d =>
+            IEnumerable<double> valid = source.Where(d =>
             {
                 if (double.IsNaN(d))
                     return false;
                 return true;
             });
 
-            return CPK<double>(d1, d => d, usl, lsl);
+            return CPK<double>(valid, d => d, usl, lsl);
         }
 
         public static List<XY> GetHistogram<TSource>(this IEnumerable<TSource> source, Func<TSource, double> selector, double step)
@@ -80,13 +80,13 @@ namespace Misc
 
         public static List<XY> GetHistogram(this IEnumerable<double> source, double step)
         {
-            IEnumerable<double> d1 = source.Where(d =>
+            IEnumerable<double> valid = source.Where(d =>
             {
                 if (double.IsNaN(d))
                     return false;
                 return true;
             });
-            return GetHistogram<double>(d1, d => d, step);
+            return GetHistogram<double>(valid, d => d, step);
         }
 
         public static double AverageNoNull(this IEnumerable<double> source)
@@ -98,18 +98,18 @@ namespace Misc
             if (source.Count() == 0)
                 return double.NaN;
 
-            var ret = source.Select(selector);
-            var ret1 = ret.Where(d => 
+            var values = source.Select(selector);
+            var valid = values.Where(d => 
             {
                 if (double.IsNaN(d))
                     return false;
                 return true;
             });
 
-            if (ret1.Count() == 0)
+            if (valid.Count() == 0)
                 return double.NaN;
 
-            return ret1.Average();
+            return valid.Average();
         }
 
         public static bool SequenceEqual<TSource>(IEnumerable<TSource> first, IEnumerable<TSource> second, IEqualityComparer<TSource> comparer)
@@ -129,7 +129,7 @@ namespace Misc
         {
             if(radius > 0)
             {
-                double[] pps = new double[frame.Count()];
+                double[] smoothed = new double[frame.Count()];
                 for (int i = 0; i < frame.Count(); i++)
                 {
                     double sum = 0;
@@ -146,10 +146,10 @@ namespace Misc
                             }
                         }
                     }
-                    if (c > 0) pps[i] = sum / c;
-                    else pps[i] = double.NaN;
+                    if (c > 0) smoothed[i] = sum / c;
+                    else smoothed[i] = double.NaN;
                 }
-                return pps;
+                return smoothed;
             }
             else
             {

@@ -20,7 +20,8 @@ namespace Misc
         {
             return Max(buf, 0, buf.Count() - 1);
 
-        }public static double Max(IEnumerable<double> buf)
+        }
+        public static double Max(IEnumerable<double> buf)
         {
             return Max(buf, 0, buf.Count() - 1);
 
@@ -237,9 +238,9 @@ namespace Misc
                 {
                     sum_x += x.ElementAt(xi);
                     sum_y += y.ElementAt(yi);
-                    sum_x2 += (double)x.ElementAt(xi) * (double)x.ElementAt(xi);
-                    sum_y2 += (double)y.ElementAt(yi) * (double)y.ElementAt(yi);
-                    sum_xy += (double)x.ElementAt(xi) * (double)y.ElementAt(yi);
+                    sum_x2 += (double)x.ElementAt(xi) * x.ElementAt(xi);
+                    sum_y2 += (double)y.ElementAt(yi) * y.ElementAt(yi);
+                    sum_xy += (double)x.ElementAt(xi) * y.ElementAt(yi);
                     n++;
                 }
             }
@@ -248,8 +249,8 @@ namespace Misc
                 double upside = n * sum_xy - sum_x * sum_y;
                 double downside1 = Math.Sqrt(n * sum_x2 - sum_x * sum_x);
                 double downside2 = Math.Sqrt(n * sum_y2 - sum_y * sum_y);
-                double vint = upside / downside1 / downside2;
-                return vint;
+                double correl = upside / downside1 / downside2;
+                return correl;
             }
             else
                 return 0;
@@ -283,8 +284,8 @@ namespace Misc
                 double upside = n * sum_xy - sum_x * sum_y;
                 double downside1 = Math.Sqrt(n * sum_x2 - sum_x * sum_x);
                 double downside2 = Math.Sqrt(n * sum_y2 - sum_y * sum_y);
-                double vint = upside / downside1 / downside2;
-                return vint;
+                double correl = upside / downside1 / downside2;
+                return correl;
             }
             else
                 return 0;
@@ -379,13 +380,12 @@ namespace Misc
                 int nxt_ix = map[org_ix];
                 for (int i = 0; i < data.Count(); i++)
                 {
-                    int ix = i;
-                    int match_ix = org_ix - nxt_ix + ix;
+                    int match_ix = org_ix - nxt_ix + i;
                     if (match_ix >= data.Count())
                         match_ix -= data.Count();
                     else if (match_ix < 0)
                         match_ix += data.Count();
-                    output[ix] = data.ElementAt(match_ix);
+                    output[i] = data.ElementAt(match_ix);
                 }
             }
             else
@@ -414,10 +414,10 @@ namespace Misc
 
                         //查找的实际存储索引
                         double fm_ix = j * step + org_ix;//find ix
-                        int cile = (int)Math.Ceiling(fm_ix);
+                        int ceil = (int)Math.Ceiling(fm_ix);
                         int floor = (int)fm_ix;
 
-                        if (floor == cile)
+                        if (floor == ceil)
                         {
                             int mix = floor;
                             if (mix >= data.Count())
@@ -430,14 +430,14 @@ namespace Misc
                             if (mix_f >= data.Count())
                                 mix_f -= data.Count();
 
-                            int mix_c = cile;
+                            int mix_c = ceil;
                             if (mix_c >= data.Count())
                                 mix_c -= data.Count();
                             if (MyBase.ISVALIDATA(data.ElementAt(mix_c)) &&
                                 MyBase.ISVALIDATA(data.ElementAt(mix_f)))
                             {
                                 output[ix] =
-                                (int)(data.ElementAt(mix_c) * (fm_ix - floor) + data.ElementAt(mix_f) * (cile - fm_ix));
+                                (int)(data.ElementAt(mix_c) * (fm_ix - floor) + data.ElementAt(mix_f) * (ceil - fm_ix));
                             }
                             else if (MyBase.ISVALIDATA(data.ElementAt(mix_f)))
                             {
@@ -473,13 +473,12 @@ namespace Misc
                 int nxt_ix = map[org_ix];
                 for (int i = 0; i < data.Count(); i++)
                 {
-                    int ix = i;
-                    int match_ix = org_ix - nxt_ix + ix;
+                    int match_ix = org_ix - nxt_ix + i;
                     if (match_ix >= data.Count())
                         match_ix -= data.Count();
                     else if (match_ix < 0)
                         match_ix += data.Count();
-                    output[ix] = data.ElementAt(match_ix);
+                    output[i] = data.ElementAt(match_ix);
                 }
             }
             else
@@ -508,10 +507,10 @@ namespace Misc
 
                         //查找的实际存储索引
                         double fm_ix = j * step + org_ix;//find ix
-                        int cile = (int)Math.Ceiling(fm_ix);
+                        int ceil = (int)Math.Ceiling(fm_ix);
                         int floor = (int)fm_ix;
 
-                        if (floor == cile)
+                        if (floor == ceil)
                         {
                             int mix = floor;
                             if (mix >= data.Count())
@@ -524,14 +523,14 @@ namespace Misc
                             if (mix_f >= data.Count())
                                 mix_f -= data.Count();
 
-                            int mix_c = cile;
+                            int mix_c = ceil;
                             if (mix_c >= data.Count())
                                 mix_c -= data.Count();
                             if (!double.IsNaN(data.ElementAt(mix_c)) &&
                                 !double.IsNaN(data.ElementAt(mix_f)))
                             {
                                 output[ix] =
-                                data.ElementAt(mix_c) * (fm_ix - floor) + data.ElementAt(mix_f) * (cile - fm_ix);
+                                data.ElementAt(mix_c) * (fm_ix - floor) + data.ElementAt(mix_f) * (ceil - fm_ix);
                             }
                             else if (!double.IsNaN(data.ElementAt(mix_f)))
                             {
