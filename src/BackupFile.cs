@@ -18,7 +18,7 @@ namespace Misc
 
         public delegate bool IsFileOKHandler(string filepath);
 
-        private class FileInfo
+        private class BackupEntry
         {
             public CheckResult cr = CheckResult.OK;
             public bool hasCheck = false;
@@ -37,11 +37,11 @@ namespace Misc
                     string o_fullpath = Path;
                     string b_fullpath = System.IO.Path.Combine("backup", FileName);
 
-                    System.IO.FileInfo fi = new System.IO.FileInfo(o_fullpath);
-                    System.IO.FileInfo fi_0 = new System.IO.FileInfo(b_fullpath);
-                    if(fi_0.Exists)
+                    FileInfo original = new FileInfo(o_fullpath);
+                    FileInfo backup = new FileInfo(b_fullpath);
+                    if(backup.Exists)
                     {
-                        if (fi_0.LastWriteTime == fi.LastWriteTime) { cr = CheckResult.OK; return; }
+                        if (backup.LastWriteTime == original.LastWriteTime) { cr = CheckResult.OK; return; }
                     }
 
                     File.Copy(o_fullpath, b_fullpath, true);
@@ -82,11 +82,11 @@ namespace Misc
             }
         }
 
-        private static List<FileInfo> fileinfos;
+        private static List<BackupEntry> fileinfos;
 
         static BackupFile()
         {
-            fileinfos = new List<FileInfo>();
+            fileinfos = new List<BackupEntry>();
         }
 
         public static void Add(string path, IsFileOKHandler func_isFileOK)
@@ -100,24 +100,24 @@ namespace Misc
 
             //创建文件名
             string fileName = System.IO.Path.GetFileName(path);
-            string fileName_0 = fileName;
+            string backupName = fileName;
             int c = 1;
             while (true)
             {
-                var same = fileinfos.Where(fi => fi.FileName == fileName_0).Count() > 0;
+                var same = fileinfos.Where(fi => fi.FileName == backupName).Count() > 0;
                 if (same)
                 {
-                    fileName_0 = fileName + c;
+                    backupName = fileName + c;
                     c++;
                 }
                 else break;
             }
 
             //New Class
-            fileinfos.Add(new FileInfo()
+            fileinfos.Add(new BackupEntry()
             {
                 groupno = groupno,
-                FileName = fileName_0,
+                FileName = backupName,
                 Path = path,
                 func_isFileOK = func_isFileOK,
             });
@@ -168,15 +168,15 @@ namespace Misc
                 }
                 else
                 {
-                    var groups = fileinfos.Where(fi1 => fi1.groupno == fi.groupno);
-                    var ret = groups.All(fi1 => fi1.func_isFileOK != null && fi1.func_isFileOK(fi1.Path));
+                    var group = fileinfos.Where(fi1 => fi1.groupno == fi.groupno);
+                    var ret = group.All(fi1 => fi1.func_isFileOK != null && fi1.func_isFileOK(fi1.Path));
                     if (ret)
                     {
-                        foreach (var g in groups) g.Backup();
+                        foreach (var g in group) g.Backup();
                     }
                     else
                     {
-                        foreach (var g in groups) g.Restore();
+                        foreach (var g in group) g.Restore();
                     }
                 }
             }

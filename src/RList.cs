@@ -9,15 +9,15 @@ namespace Misc
             : base(cap)
         {
             CAP = cap;
-            TailerCount = 0;
+            LastNo = 0;
         }
-        private int TailerCount;
+        private int LastNo;
         private int CAP;
         public T RAdd(T dat)
         {
             T v;
             this.Add(dat);
-            TailerCount++;
+            LastNo++;
             v = default(T);
             if (this.Count > this.CAP)
             {
@@ -33,17 +33,17 @@ namespace Misc
         }
         public int Index2No(int index)
         {
-            return index - (Count - 1) + TailerCount;
+            return index - (Count - 1) + LastNo;
         }
         public int No2Index(int no)
         {
-            int index = no - TailerCount + (Count - 1);
+            int index = no - LastNo + (Count - 1);
             return index;
         }
 
         public int GetLastNo()
         {
-            return TailerCount;
+            return LastNo;
         }
     }
 }

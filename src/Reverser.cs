@@ -35,8 +35,7 @@ namespace Misc
 
         void Swap(ref Object x, ref Object y)
         {
-            Object obj = null;
-            obj = x;
+            Object obj = x;
             x = y;
             y = obj;
         }

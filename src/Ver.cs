@@ -26,7 +26,7 @@ namespace Misc
         private void update()
         {
             Assembly assembly = Assembly.GetAssembly(SrcType);
-            AssemblyProductAttribute visionInfo =
+            AssemblyProductAttribute productInfo =
             (AssemblyProductAttribute)Attribute.GetCustomAttribute(
                 assembly, typeof(AssemblyProductAttribute));
             //调用组件的公共共享类型System.Reflection.AssemblyName,Version属性
@@ -56,7 +56,7 @@ namespace Misc
                 buildtime = "";
             }
 
-            Product = visionInfo.Product;
+            Product = productInfo.Product;
             V = ver;
             BuildTime = buildtime;
         }
