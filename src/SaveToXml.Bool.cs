@@ -28,10 +28,10 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            bool mRet = default(bool);
-            if (bool.TryParse(text, out mRet))
+            bool result = default(bool);
+            if (bool.TryParse(text, out result))
             {
-                value = mRet;
+                value = result;
                 return true;
             }
             else

@@ -28,10 +28,10 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            DateTime mRet = DateTime.MinValue;
-            if (DateTime.TryParse(text, out mRet))
+            DateTime result = DateTime.MinValue;
+            if (DateTime.TryParse(text, out result))
             {
-                value = mRet;
+                value = result;
                 return true;
             }
             else

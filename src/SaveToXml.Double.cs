@@ -28,10 +28,10 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            double mRet = default(double);
-            if (double.TryParse(text, out mRet))
+            double result = default(double);
+            if (double.TryParse(text, out result))
             {
-                value = mRet;
+                value = result;
                 return true;
             }
             else

@@ -28,10 +28,10 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            float mRet = default(float);
-            if (float.TryParse(text, out mRet))
+            float result = default(float);
+            if (float.TryParse(text, out result))
             {
-                value = mRet;
+                value = result;
                 return true;
             }
             else

@@ -29,8 +29,8 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            IPEndPoint mRet = StringConverter.ToIPEndPoint(text);
-            value = mRet;
+            IPEndPoint result = StringConverter.ToIPEndPoint(text);
+            value = result;
             return true;
         }
     }

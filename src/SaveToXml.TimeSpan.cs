@@ -28,10 +28,10 @@ namespace Misc
                 XAttribute xattribute = xobj as XAttribute;
                 text = xattribute.Value;
             }
-            TimeSpan mRet = new TimeSpan(1);
-            if (TimeSpan.TryParse(text, out mRet))
+            TimeSpan result = new TimeSpan(1);
+            if (TimeSpan.TryParse(text, out result))
             {
-                value = mRet;
+                value = result;
                 return true;
             }
             else
